@@ -59,9 +59,12 @@ public class P_Levels : MonoBehaviour
 		return LevelUnlockedCnt;
 	}
 
+	/// <summary>
+	/// The first level is always unlocked, also when a new account's saved count is 0.
+	/// </summary>
 	public void LoadLevelsData()
 	{
-		LevelUnlockedCnt = PlayerPrefs.GetInt(levelsKey(), 1);
+		LevelUnlockedCnt = Math.Max(1, PlayerPrefs.GetInt(levelsKey(), 1));
 	}
 
 	/// <summary>
