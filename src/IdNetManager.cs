@@ -327,9 +327,8 @@ public class IdNetManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Allows at most one request per 20 seconds. Inside that window, the listener stored by the
-    /// earlier request gets the cached list, which is null before the first result, and
-    /// failed=false.
+    /// Allows at most one request per 20 seconds. Inside that window, the given listener gets the
+    /// cached list, which is null before the first result, and failed=false.
     /// </summary>
     public void LoadLeaderBoardRequest(AMenuControlListener menuControlListener)
     {
@@ -344,7 +343,7 @@ public class IdNetManager : MonoBehaviour
         }
         else
         {
-            MenuControlListener.ResultListener(idNetUsers, false);   
+            menuControlListener.ResultListener(idNetUsers, false);   
         }
     }
 

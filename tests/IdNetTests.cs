@@ -125,6 +125,10 @@ public class IdNetTests : SceneTest
 		PlayerPrefs.SetString("parkingnickname", "ann");
 		IdNet.LoadLeaderBoardRequest(rank);
 		Assert.Equal("1", rank.RankLabel.Text);
+		var second = new GameObject("Second").AddComponent<IdNetRankScoreScreen>();
+		second.RankLabel = new GameObject("SecondRank").AddComponent<MenuText>();
+		IdNet.LoadLeaderBoardRequest(second);
+		Assert.Equal("1", second.RankLabel.Text);
 		IdNet.LoadLeaderBoardList();
 		Assert.Equal("2", rank.RankLabel.Text);
 	}
