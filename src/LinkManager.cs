@@ -145,8 +145,9 @@ public class LinkManager : ALRORIOSingleton<LinkManager>
             return;
         }
 
-        // "[DOMAIN]" in the link is replaced by hostName, which after Start is the full page URL.
-        url = url.Replace("[DOMAIN]", hostName);
+        // "[DOMAIN]" in the link is replaced by the host of the page, or by hostName when it is no URL.
+        Uri page;
+        url = url.Replace("[DOMAIN]", Uri.TryCreate(hostName, UriKind.Absolute, out page) ? page.Host : hostName);
 
         Application.OpenURL(url);
     }

@@ -20,11 +20,11 @@ public class LinkTests : SceneTest
 	}
 
 	[Fact]
-	public void OpenLinkKeepsSiteLockAndPutsPageIntoDomain()
+	public void OpenLinkKeepsSiteLockAndPutsPageHostIntoDomain()
 	{
 		Play("LinkManager MoreGames", "LinkManager Preloader");
 		Assert.Contains("Analytics: MoreGamesPressed", Output);
-		Assert.Contains("OpenURL https://games.example/more?from=https://games.example/play", Output);
+		Assert.Contains("OpenURL https://games.example/more?from=games.example", Output);
 		Assert.Contains("OpenURL https://games.example/preloader", Output);
 		Page("https://copycat.example/parking");
 		Play("LinkManager OpenLink https://a.example/[DOMAIN]");
