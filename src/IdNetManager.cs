@@ -244,12 +244,12 @@ public class IdNetManager : MonoBehaviour
         IDNETObject.SendMessage("submit", keyvalGlobalScore);
     }
 
-    public void SendUnlockedLevelCount(int currentLevelNum)
+    public void SendUnlockedLevelCount(int unlockedLevelCount)
     {
         string[] keyval = new string[2];
 
-        keyval[0] = GetAppKey("level_count"); ;
-        keyval[1] = currentLevelNum.ToString();
+        keyval[0] = GetAppKey("level_count");
+        keyval[1] = unlockedLevelCount.ToString();
 
         IDNETObject = GameObject.Find("IDNET");
         IDNETObject.SendMessage("submit", keyval);
@@ -261,11 +261,11 @@ public class IdNetManager : MonoBehaviour
         {
             
             // int.Parse throws on a non-numeric value.
-            int currentLevelNum = int.Parse(value);
-            PlayerPrefs.SetInt(GetAppKey("OnlineCurrentLevelGui"), currentLevelNum);
+            int levelCount = int.Parse(value);
+            PlayerPrefs.SetInt(GetAppKey("OnlineCurrentLevelGui"), levelCount);
 
             // Requests the scores of levels 0 to count-1 plus the global score.
-            for (var i = 0; i < currentLevelNum; i++)
+            for (var i = 0; i < levelCount; i++)
             {
                 IDNETObject = GameObject.Find("IDNET");
                 IDNETObject.SendMessage("retrieve", GetAppKey("level_" + i));
@@ -360,7 +360,7 @@ public class IdNetManager : MonoBehaviour
         MenuControlListener.ResultListener(idNetUsers, failed);
     }
 
-    public void LoadLeaderBoardRequestFinishedFetch(List<IdNetUser> idNetUsers, bool b)
+    public void LoadLeaderBoardRequestFinishedFetch(List<IdNetUser> idNetUsers, bool failed)
     {
         // Needs LoadLeaderBoardList to have run first so rankScoreScreen is set.
         rankScoreScreen.ReceiveIdNetUserList(idNetUsers);
