@@ -42,8 +42,7 @@ public class IdNetManager : MonoBehaviour
 		IDNET.Instance().init(gameObject, MainApplicationId);
 		I = this;
 
-        GameObject idnetObject = GameObject.Find("IDNET");
-        idnetObject.SendMessage("autologinIDNET");
+        GameObject.Find("IDNET").SendMessage("autologinIDNET");
 	}
 
     public static bool IsEnabled()
@@ -61,8 +60,7 @@ public class IdNetManager : MonoBehaviour
         {
             // Being logged in means only that a session key is present in PlayerPrefs; the key is
             // not checked any further.
-            bool isloged = PlayerPrefs.HasKey(GetAppKey(IdNetConstants.FIELD_SESSION_KEY));
-            return isloged;
+            return PlayerPrefs.HasKey(GetAppKey(IdNetConstants.FIELD_SESSION_KEY));
         }
         return false;
     }
@@ -149,7 +147,7 @@ public class IdNetManager : MonoBehaviour
         IDNETObject.SendMessage("remove", GetAppKey("global_score" + "_OLD"));
 
         // "-1" marks an absent value, so a stored value of exactly "-1" is not restored.
-        string sessionKey = PlayerPrefs.GetString(GetAppKey("sessionKey"), "-1");
+        string sessionKey = PlayerPrefs.GetString(GetAppKey(IdNetConstants.FIELD_SESSION_KEY), "-1");
         string nickname = PlayerPrefs.GetString(GetAppKey("nickname"), "-1");
         string leaderBoardSessionKey = PlayerPrefs.GetString(GetAppKey("leaderBoardSessionKey"), "-1");
 
