@@ -32,13 +32,13 @@ public class GameManager : ALRORIOSingleton<GameManager>
 	public bool ShowFireOnFail = false;
 	[HideInInspector]
 	public bool inGame;
-	private bool player;
+	private bool playerEnabled;
 	[HideInInspector] public bool PlayerEnabled
 	{
 		// Input only counts as enabled while a round runs, so setting it true outside a round has
 		// no effect until inGame turns true.
-		get { return player && inGame; }
-		set { player = value; }
+		get { return playerEnabled && inGame; }
+		set { playerEnabled = value; }
 	}
 
 	[Header("Player health")]
